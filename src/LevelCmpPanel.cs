@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class LevelCmpPanel : MonoBehaviour {
+    void Start()
+    {
+    }
+
+    void Update()
+	{
+    }
+
+}
