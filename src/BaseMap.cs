@@ -4,13 +4,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Events;
 
-public class WayNode
-{
-    public int Id;
-    public Vector2Int p;
-    public Vector2Int p_prev;
-}
-
 [System.Serializable]
 public class DIFFICULT
 {

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class HelpPanel : MonoBehaviour {
+    public GameObject ui;
+
+	public void Toggle()
+	{
+		ui.SetActive(!ui.activeSelf);
+	}
+}
