@@ -33,7 +33,7 @@ public class BaseMap : MonoBehaviour {
     float Fps;
     int OlareadyRated;
 
-    public static DIFFICULT Settings;
+    public static DIFFICULT Settings = new DIFFICULT();
 
     public SceneFader sceneFader;
 
@@ -414,9 +414,8 @@ public class BaseMap : MonoBehaviour {
         if (!StopLogic || !SceneFader.FadeInProgress)
         {
             TimeToBomba = TimeToBomba + Time.deltaTime;
-            // A bomb drops every 10 seconds while the count is at most MaxBombs. Because the test
-            // is <=, up to MaxBombs+1 bombs can exist.
-            if (TimeToBomba > 10 && NumBombs <= Settings.MaxBombs)
+            // A bomb drops every 10 seconds while fewer than MaxBombs exist.
+            if (TimeToBomba > 10 && NumBombs < Settings.MaxBombs)
             {
                 int x, y;
                 // A bomb spawns near one of the four edges, chosen at random. The coordinates
@@ -527,12 +526,11 @@ public class BaseMap : MonoBehaviour {
             }
         }
 
-        // Each pair of enemies is tested once by starting the inner index after the outer one. The
-        // inner loop stops at Count-1, so the last enemy is never the inner partner.
+        // Each pair of enemies is tested once by starting the inner index after the outer one.
         int sl = 0 + 1;
         foreach (var o in Enemys)
         {
-            for (var i = sl; i < Enemys.Count-1; i++)
+            for (var i = sl; i < Enemys.Count; i++)
             {
                 if(!o.InfinitMass && !Enemys[i].InfinitMass)
                     if (o.SphereToSphereCollision(Enemys[i]))

@@ -77,9 +77,8 @@ public class LevelManager : MonoBehaviour
 
     public static void SaveLevels()
     {
-        // Saves only when the next level is below MaxLevels, so finishing level 49 or 50 writes
-        // nothing here.
-        if (CurrentLevel + 1 < MaxLevels)
+        // Saves only when the next level exists, so finishing level 50 writes nothing here.
+        if (CurrentLevel + 1 <= MaxLevels)
             PlayerPrefs.SetInt("LevelReached", CurrentLevel + 1);
     }
 
