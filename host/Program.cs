@@ -82,7 +82,9 @@ public static class Program
     static string Press(Button button)
     {
         if (button == null) return "no such button here";
-        button.onClick.Invoke();
+        // As Unity's event system does, an error in a click is logged and play goes on.
+        try { button.onClick.Invoke(); }
+        catch (Exception e) { EngineLoop.Errors.Add(e); Debug.Log(e); }
         EngineLoop.Frame(Step);
         return null;
     }

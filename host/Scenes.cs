@@ -275,7 +275,7 @@ public static class Scenes
     {
         var go = Make(name);
         go.AddComponent<MeshFilter>();
-        go.AddComponent<MeshRenderer>();
+        go.AddComponent<MeshRenderer>().material = new Material { name = name };
         return go.AddComponent<T>();
     }
 }

@@ -26,17 +26,6 @@ public class LevelCmpl : MonoBehaviour {
     
 
 
-    void Start()
-    {
-        int Rate = PlayerPrefs.GetInt("Rated", 0);
-        if (Rate > 0)
-        {
-            rateButton.SetActive(false);
-        }
-        PlayerPrefs.SetInt("Rated", 1);
-
-        Rate = 1;
-    }
 
 	public void SetStarsAsDisabled()
 	{
