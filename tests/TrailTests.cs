@@ -20,4 +20,24 @@ public class TrailTests
         Assert.NotEmpty(board.TrisDynamic.m.triangles);
         Assert.NotEmpty(board.TrisGap.m.triangles);
     }
+
+    [Fact]
+    public void ATouchSteersTheCraftAndATouchOnItStopsItOnAWall()
+    {
+        Play.Level(1, still: true);
+        Play.Do("tap 50 0.5");
+        Play.Seconds(0.5f);
+        var p = Play.Craft.transform.position;
+        Assert.True(p.x > 35);
+        Assert.Equal(50, TouchInput.hitPoint.x, 1);
+
+        Play.Do($"tap {p.x + 0.5f} {p.z}");
+        var stopped = Play.Craft.transform.position;
+        Play.Seconds(0.5f);
+        Assert.Equal(stopped.x, Play.Craft.transform.position.x, 1);
+
+        Play.Do("tap 40 30");
+        Play.Seconds(0.5f);
+        Assert.True(Play.Craft.transform.position.z > 3);
+    }
 }
