@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine's services: time, input, saved settings, resources, JSON,
-// application, log, the local leaderboard, the screen and a plain top-down camera.
+// application, log, the local leaderboard and a plain top-down camera.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -101,12 +101,6 @@ namespace UnityEngine
         static readonly SocialPlatforms.Local platform = new SocialPlatforms.Local();
         public static void ReportScore(long score, string board, Action<bool> callback) => platform.ReportScore(score, board, callback);
         public static void ShowLeaderboardUI() => platform.ShowLeaderboardUI();
-    }
-
-    public static class Screen
-    {
-        public static int width => 640;
-        public static int height => 480;
     }
 
     public struct Ray

@@ -53,4 +53,15 @@ public class LevelTests
 
         Assert.True(Play.Until(() => SceneManager.ActiveSceneName == "LevelSelect", 21));
     }
+
+    [Fact]
+    public void ASlowFinishLosesTheTimeStar()
+    {
+        Play.Level(1, still: true);
+        Play.FillAlmostAll();
+        Player.TimeTotal = 61;
+        Play.Do("up");
+        Assert.True(Play.Until(() => Play.Panels == "LevelCompletePanel", 2));
+        Assert.Equal(new[] { true, true, false }, System.Array.ConvertAll(Play.Board.levelComplPanel.Stars, s => s.ui.activeSelf));
+    }
 }

@@ -47,6 +47,9 @@ public class MenuTests
         Assert.Equal("MainGame", SceneManager.ActiveSceneName);
         Assert.Same(music, MusicManager.instance.Source);
         Assert.True(music.isPlaying);
+        Play.Seconds(2);
+        Play.Do("up");
+        Assert.False(Play.Craft.AudioSrc.isPlaying);
     }
 
     [Fact]
