@@ -102,8 +102,11 @@ public static class Program
         }
         var panels = new[] { "PausePanel", "LevelCompletePanel", "GameOverPanel", "GameCompletePanel", "HelpPanel" }
             .Where(p => GameObject.Find(p)?.transform.Find("ui").gameObject.activeSelf == true);
+        // The level complete panel shows its stars and its own score.
+        var complete = GameObject.Find("LevelCompletePanel")?.GetComponent<LevelCmpl>();
+        var shown = complete != null && complete.ui.activeSelf ? $" | stars {complete.Stars.Count(s => s.ui.activeSelf)} | panel score {complete.ScoreText.text}" : "";
         return $"[{scene}] {Text("LevelText")} | {Text("PercentText")} | time {Text("TimeText")} | score {Text("ScoreText")} | lives {Text("LivesText")}" +
-               $" | panels: {(panels.Any() ? string.Join(", ", panels) : "none")}";
+               $" | panels: {(panels.Any() ? string.Join(", ", panels) : "none")}{shown}";
     }
 
     /// <summary>The board seen from above, top row first: # wall, . empty, : trail, @ craft,

@@ -30,7 +30,7 @@ public class LevelTests
 
         var panel = Play.Board.levelComplPanel;
         Assert.All(panel.Stars, s => Assert.True(s.IsFuckingEnabled && s.ui.activeSelf));
-        Assert.Equal(Player.Score.ToString(), panel.ScoreText.text);
+        Assert.EndsWith($"panels: LevelCompletePanel | stars 3 | panel score {Player.Score}", Program.Status());
         Assert.Equal(2, PlayerPrefs.GetInt("LevelReached", 1));
         Assert.Null(Play.Do("click rate"));
         Assert.Equal(1, PlayerPrefs.GetInt("Rated", 0));

@@ -70,7 +70,7 @@ static class Play
                     board.Grid[x, y] = BaseMap.CM_FILLED;
     }
 
-    public static string Panels => Program.Status().Split("panels: ")[1];
+    public static string Panels => Program.Status().Split("panels: ")[1].Split(" | ")[0];
     public static string Lives => Craft.LifesText.text;
 
     public static BaseMap Board => GameObject.FindWithTag("MapTag").GetComponent<BaseMap>();
