@@ -63,5 +63,6 @@ public class LevelTests
         Play.Do("up");
         Assert.True(Play.Until(() => Play.Panels == "LevelCompletePanel", 2));
         Assert.Equal(new[] { true, true, false }, System.Array.ConvertAll(Play.Board.levelComplPanel.Stars, s => s.ui.activeSelf));
+        Assert.Contains("| stars 2 |", Program.Status());
     }
 }
