@@ -411,7 +411,7 @@ public class BaseMap : MonoBehaviour {
         }
             
 
-        if (!StopLogic || !SceneFader.FadeInProgress)
+        if (!StopLogic && !SceneFader.FadeInProgress)
         {
             TimeToBomba = TimeToBomba + Time.deltaTime;
             // A bomb drops every 10 seconds while fewer than MaxBombs exist.

@@ -38,6 +38,7 @@ public void SetDistance(float Dist)
     public IEnumerator Shake (float duration, float magnitude)
     {
 		Vector3 originalPos =Xonix.position;
+		Vector3 cameraPos =transform.position;
         float elapsed = 0.0f;
 
         while (elapsed < duration)
@@ -61,8 +62,8 @@ public void SetDistance(float Dist)
             yield return 0;
         }
 
-		// Sets the camera to the target's original position, not to its own original position.
-		transform.position = originalPos;
+		// Puts the camera back where it was when the shake began.
+		transform.position = cameraPos;
     }
 
 

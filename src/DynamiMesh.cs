@@ -11,8 +11,7 @@ public class DynamiMesh : StaticMesh
     {
 
 
-		 // Moves by fixedDeltaTime inside Update, so the speed depends on frame rate.
-		 transform.position+= tmpVel*Time.fixedDeltaTime;
+		 transform.position+= tmpVel*Time.deltaTime;
 		// Rises until the top of a box (2 × BoxHalfH), then stops there.
 		if (transform.position.y >2.0f*BaseMap.BoxHalfH)
 		{

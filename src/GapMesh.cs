@@ -9,7 +9,8 @@ public class GapMesh : MonoBehaviour
     {
 
         mf = GetComponent<MeshFilter>();
-        m = new Mesh();
+        if (m == null)
+            m = new Mesh();
         mf.mesh = m;
 
     }

@@ -77,8 +77,9 @@ public class LevelManager : MonoBehaviour
 
     public static void SaveLevels()
     {
-        // Saves only when the next level exists, so finishing level 50 writes nothing here.
-        if (CurrentLevel + 1 <= MaxLevels)
+        // Saves only when the next level exists and is past the saved progress, so finishing level
+        // 50 or replaying an earlier level writes nothing here.
+        if (CurrentLevel + 1 <= MaxLevels && CurrentLevel + 1 > LevelReached)
             PlayerPrefs.SetInt("LevelReached", CurrentLevel + 1);
     }
 

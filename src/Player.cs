@@ -539,7 +539,7 @@ public class Player : MonoBehaviour
     public void OnPlayerDie()
     {
         // The loop clears enemies by calling RemoveEnemys until it returns true.
-        if (State != STATE.cmDestruction || State != STATE.cmGameOver || State != STATE.cmGameOverPrepare)
+        if (State != STATE.cmDestruction && State != STATE.cmGameOver && State != STATE.cmGameOverPrepare)
         {
             StartDestroy();
             while (!Map.RemoveEnemys()) ;
@@ -831,7 +831,7 @@ public class Player : MonoBehaviour
         TimeLeft    += PlayerTime.GetValue();
         
 
-        if(TimeLeft>10)
+        if(TimeLeft>lowTime)
         {
             IsTikTakPlayed = false;
             TimeAudioSrc.Stop();

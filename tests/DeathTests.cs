@@ -78,6 +78,8 @@ public class DeathTests
         Assert.True(Play.Until(() => Play.Panels == "GameOverPanel", 2));
         Assert.Equal(321, PlayerPrefs.GetInt("Leaderboard leaderboard_best_score", 0));
         Assert.Equal("no such button here", Play.Do("click replay"));
+        Play.Seconds(10);
+        Assert.Empty(UnityEngine.Object.FindObjectsOfType<BallsBomba>());
 
         Assert.Null(Play.Do("click video"));
         Play.Frames(2);

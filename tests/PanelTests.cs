@@ -64,6 +64,9 @@ public class PanelTests
         Play.Do("right");
         Play.Seconds(1);
         Assert.True(camera.position.x > x + 2);
+        Player.TimeLeft = 45;
+        Play.Frames(1);
+        Assert.True(Play.Craft.TimeAudioSrc.isPlaying);
         Player.TimeLeft = 9;
         Play.Frames(1);
         Assert.True(Play.Craft.TimeAudioSrc.isPlaying);

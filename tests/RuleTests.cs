@@ -67,5 +67,9 @@ public class RuleTests
         Assert.Null(Play.Do("level 50"));
         Play.Seconds(1);
         Assert.Equal("MainGame", SceneManager.ActiveSceneName);
+
+        LevelManager.CurrentLevel = 1;
+        LevelManager.SaveLevels();
+        Assert.Equal(50, PlayerPrefs.GetInt("LevelReached", 1));
     }
 }

@@ -19,6 +19,12 @@ public class TrailTests
         Assert.StartsWith("69", board.PersentText.text);
         Assert.NotEmpty(board.TrisDynamic.m.triangles);
         Assert.NotEmpty(board.TrisGap.m.triangles);
+
+        var walls = new GameObject("Walls");
+        walls.AddComponent<MeshFilter>();
+        walls.AddComponent<GapMesh>().GenerateMesh(board.Grid, board.MaxX, board.MaxY, BaseMap.CM_EMPTY, BaseMap.CM_FILLED);
+        Play.Frames(1);
+        Assert.NotEmpty(walls.GetComponent<MeshFilter>().mesh.triangles);
     }
 
     [Fact]
