@@ -17,7 +17,6 @@ public class AcceletateBonus : Bonus
     }
     void OnTriggerEnter(Collider other)
     {
-        string tag = other.gameObject.tag.ToString();
         // Pick-up happens only on contact with the player while the player can take bonuses.
         if (other.gameObject.CompareTag("Player")&&Player.PossibleToGetBonus())
         {

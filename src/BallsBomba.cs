@@ -77,9 +77,7 @@ public class BallsBomba : Balls
 
     public override Vector3 CollisionWithMap(BaseMap Map)
     {
-        Vector3 ret = new Vector3(-1f, -1f, -1f);
-
-        ret = base.CollisionWithMap(Map);
+        Vector3 ret = base.CollisionWithMap(Map);
 
         // Keeps this ball inside the field bounds, placing it 0.2 inside the edge it crossed.
         if (transform.position.x < 0)

@@ -136,11 +136,9 @@ public class BaseMap : MonoBehaviour {
 
     public void RateApp()
     {
-        var url = "https://www.studio.example";
-
         PlayerPrefs.SetInt("Rated", 1);
 
-        url = "market://details?id=com.BelviRex.Xonix3D";
+        var url = "market://details?id=com.BelviRex.Xonix3D";
 
         Application.OpenURL(url);
         PlayerPrefs.SetInt("Rated", 1);
@@ -211,8 +209,6 @@ public class BaseMap : MonoBehaviour {
         Acceleration.Init(accInd);
         //Select up/down grid and enemys sprites
 
-        int downCount = Down.Length;
-        int up = Up.Length;
         if(Up.Length > 0)
             upIndex = (LevIndex - 1) % (Up.Length);
         if(Down.Length > 0)
@@ -482,7 +478,6 @@ public class BaseMap : MonoBehaviour {
                             new Vector2Int(0,-1),
                             new Vector2Int(0, 1)};
 
-                        int PlayerWayLen = Xonix.Way.Count;
                         InitGrids();
 
                         // For each path cell, each of the four neighbours is flooded on a fresh
@@ -807,14 +802,12 @@ public class BaseMap : MonoBehaviour {
 
     public Vector3 GetPosition(int x, int y)
     {
-        Vector3 pos = new Vector3(x, 0f, y);
-        return pos;
+        return new Vector3(x, 0f, y);
     }
 
     public Vector3 GetPositionCorr(int x, int y)
     {
-        Vector3 pos = new Vector3((float)x + 0.5f, 1f, (float)y + 0.5f);
-        return pos;
+        return new Vector3(x + 0.5f, 1f, y + 0.5f);
     }
 
     void OnDrawGizmos()
@@ -956,8 +949,7 @@ public class BaseMap : MonoBehaviour {
     {
         int stars = 1;
         Persent = GetPersent();
-        int targetPersent = 85;
-        targetPersent = 75;
+        int targetPersent = 75;
 
         // The value shown is scaled to the target: 75% filled displays as 100%, and 80% filled
         // displays as about 106.7%.

@@ -29,7 +29,6 @@ public class Bonus : MonoBehaviour {
     }
     void OnTriggerEnter(Collider other)
     {
-        string tag = other.gameObject.tag.ToString();
     }
 
     /// <summary>
@@ -42,8 +41,6 @@ public class Bonus : MonoBehaviour {
             if (!SceneFader.FadeInProgress)
             {
                 transform.Rotate(Vector3.up, Time.deltaTime * 32.0f);
-                int x = (int)transform.position.x;
-                int y = (int)transform.position.z;
                 transform.position -= new Vector3(0, Time.deltaTime * 8.0f, 0);
                 Scale += Time.deltaTime * Sign * 0.5f;
                 if (Scale > 1.25f)

@@ -18,13 +18,10 @@ public class GameOverDlg : MonoBehaviour {
 
     void Awake()
     {
-        int tmp = 1;
-
     }
 
     void Start()
     {
-        int tmp1= 2 ;
         setup_buttons();
     }
 

@@ -75,8 +75,7 @@ public class Harvester : Balls
 	public Vector3 GetPositionCorr( int x, int y)
 	{
 		// Centre of the cell (x, y) in world space, on the y = 0 plane.
-		Vector3 Iner = new Vector3(x+0.5f,0,y+0.5f);
-		return Iner;
+		return new Vector3(x+0.5f,0,y+0.5f);
 	}
 
 

@@ -10,8 +10,6 @@ public class LevelCmpl : MonoBehaviour {
 
     void Awake()
     {
-       int tmp = 10;
-
        // After the first run the rate button is hidden; the flag is set on every load, so it
        // appears in only one session.
        int Rate= PlayerPrefs.GetInt("Rated", 0);
@@ -20,8 +18,6 @@ public class LevelCmpl : MonoBehaviour {
            rateButton.SetActive(false);
        }
        PlayerPrefs.SetInt("Rated", 1);
-
-       Rate=1;
     }
     
 

@@ -47,8 +47,7 @@ public class LevelManager : MonoBehaviour
             return;
         for (int i = 1; i <= MaxLevels; i++)
         {
-            LevelButton instance = Instantiate(LevButton);
-            LevelButton button = instance.GetComponent<LevelButton>();
+            LevelButton button = Instantiate(LevButton);
             button.LevelText.text = i.ToString();
             button.LevelNum = i;
             // The lambda reads button.LevelNum when clicked, so each button loads its own level

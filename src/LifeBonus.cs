@@ -20,7 +20,6 @@ public class LifeBonus : Bonus {
     }
     void OnTriggerEnter(Collider other)
     {
-        string tag = other.gameObject.tag.ToString();
         if (other.gameObject.CompareTag("Player")&& Player.PossibleToGetBonus())
         {
             Get();

@@ -703,8 +703,6 @@ public class Player : MonoBehaviour
 
     void Update()
     {
-        bool aay = true;
-
         tmpSphere.transform.position = TouchInput.hitPoint;
 
         // Freezes all logic, including the timer, while a scene fade-out is running.
@@ -783,8 +781,7 @@ public class Player : MonoBehaviour
                     IsTikTakPlayed = true;
                     TimeAudioSrc.Play();
                 }
-                // The local aay is always true, so this compares IsTikTakPlayed with true.
-                if ((TimeLeft > lowTime) && IsTikTakPlayed == aay)
+                if ((TimeLeft > lowTime) && IsTikTakPlayed == true)
                 {
                     IsTikTakPlayed = false;
                     TimeAudioSrc.Stop();

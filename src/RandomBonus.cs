@@ -22,7 +22,6 @@ public class RandomBonus : Bonus
 
 	void OnTriggerEnter(Collider other)
 	{
-		string tr = other.gameObject.tag.ToString();
 		if (other.gameObject.CompareTag("Player") && Player.PossibleToGetBonus())
 		{
 			// Random.Range with ints excludes the upper bound, so ind is 0..5: one chance in six

@@ -26,7 +26,6 @@ public class Score : Bonus
 
     void OnTriggerEnter(Collider other)
 	{
-		string tr = other.gameObject.tag.ToString();
 		if (other.gameObject.CompareTag("Player") && Player.PossibleToGetBonus())
 		{
             // Get runs before Destroy so the sounds still use this object's position.

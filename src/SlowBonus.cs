@@ -25,7 +25,6 @@ public class SlowBonus : Bonus
 
     void OnTriggerEnter(Collider other)
     {
-        string tr = other.gameObject.tag.ToString();
         if (other.gameObject.CompareTag("Player") && Player.PossibleToGetBonus())
         {
             // Picking up requires both the Player tag and Player.PossibleToGetBonus; otherwise the

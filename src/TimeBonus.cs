@@ -25,7 +25,6 @@ public class TimeBonus : Bonus
 
     void OnTriggerEnter(Collider other)
 	{
-		string tr = other.gameObject.tag.ToString();
 		if (other.gameObject.CompareTag("Player") && Player.PossibleToGetBonus())
 		{
             // Get must come before Destroy, which removes this pickup.
