@@ -129,11 +129,11 @@ public class Balls : MonoBehaviour
                 // Cells equal to CollisionID or to 4 count as solid for this ball.
                 if (Map.TmpGrid[x,y] == CollisionID || Map.TmpGrid[x, y] == 4)
                 {
-                    float x1 = (float)x;
-                    float x2 = (float)x + 1.0f;
+                    float x1 = x;
+                    float x2 = x + 1.0f;
 
-                    float y1 = (float)y;
-                    float y2 = (float)y + 1.0f;
+                    float y1 = y;
+                    float y2 = y + 1.0f;
 
                     //отодвинуть, если мяч пересек клетку и его элемент находится внутри клетки
                     bool PlayHit = false;
@@ -243,7 +243,7 @@ public class Balls : MonoBehaviour
     }
     private void OnCollisionEnter(Collision info)
     {
-        string tag = info.gameObject.tag.ToString();
+        string tag = info.gameObject.tag;
         if (tag == "Player")
         {
             return;

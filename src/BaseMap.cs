@@ -254,7 +254,7 @@ public class BaseMap : MonoBehaviour {
                         continue;
                     }
                     vec = GetPositionCorr(x, y);
-                    var ball = Instantiate(Enemy, vec, Quaternion.identity) as Balls;
+                    var ball = Instantiate(Enemy, vec, Quaternion.identity);
                     ball.CollisionID = 2;
                     ball.InitOldPos(ball.transform.position);//Save pos
                     ball.InitMaterial(LevIndex);
@@ -280,7 +280,7 @@ public class BaseMap : MonoBehaviour {
                         continue;
                     }
                     vec = GetPositionCorr(x, y);
-                    var BallH = Instantiate(EnemyH, vec, Quaternion.identity) as BallsHeavy;
+                    var BallH = Instantiate(EnemyH, vec, Quaternion.identity);
                     BallH.brickMat = GetWpMaterial();
                     BallH.CollisionID = 2;
                     BallH.InitOldPos(BallH.transform.position);//Save pos
@@ -301,7 +301,7 @@ public class BaseMap : MonoBehaviour {
 
                     FCounter++;
                     vec = GetPositionCorr(x, y);
-                    var fb = Instantiate(EnemyHarvester, vec, Quaternion.identity) as Harvester;
+                    var fb = Instantiate(EnemyHarvester, vec, Quaternion.identity);
                     fb.brickMat = GetWpMaterial();
                     fb.CollisionID = 2;
                     fb.InitOldPos(fb.transform.position);//Save pos
@@ -442,7 +442,7 @@ public class BaseMap : MonoBehaviour {
                 var vec = GetPosition(x, y) + new Vector3(0, 12, 0);
                 if (EnemyB != null)
                 {
-                    var ball = Instantiate(EnemyB, vec, Quaternion.identity) as BallsBomba;
+                    var ball = Instantiate(EnemyB, vec, Quaternion.identity);
                     ball.CollisionID = 2;
                     ball.InitOldPos(ball.transform.position);//Save pos
                     ball.CollisionID = 0;
@@ -522,7 +522,7 @@ public class BaseMap : MonoBehaviour {
         }
 
         // Each pair of enemies is tested once by starting the inner index after the outer one.
-        int sl = 0 + 1;
+        int sl = 1;
         foreach (var o in Enemys)
         {
             for (var i = sl; i < Enemys.Count; i++)
@@ -953,7 +953,7 @@ public class BaseMap : MonoBehaviour {
 
         // The value shown is scaled to the target: 75% filled displays as 100%, and 80% filled
         // displays as about 106.7%.
-        Persent = 100.0f * Persent / (float)targetPersent;
+        Persent = 100.0f * Persent / targetPersent;
         if (Persent >= 100.0f)
         {
             isLevelCompl = true;

@@ -762,7 +762,7 @@ public class Player : MonoBehaviour
 
         // Either no lives or no time left starts game over. GameOverFirstCall then completes the
         // change to cmGameOver.
-        if (Lifes == (int)0 && (State != STATE.cmGameOver && State != STATE.cmGameOverPrepare))
+        if (Lifes == 0 && (State != STATE.cmGameOver && State != STATE.cmGameOverPrepare))
         {
             State     = STATE.cmGameOverPrepare;
         }
