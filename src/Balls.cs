@@ -126,8 +126,8 @@ public class Balls : MonoBehaviour
         {
             for (int y = 0; y < Map.MaxY; y++)
             {
-                // Cells equal to CollisionID or to 4 count as solid for this ball.
-                if (Map.TmpGrid[x,y] == CollisionID || Map.TmpGrid[x, y] == 4)
+                // Cells equal to CollisionID or to CM_NO_WAY count as solid for this ball.
+                if (Map.TmpGrid[x,y] == CollisionID || Map.TmpGrid[x, y] == BaseMap.CM_NO_WAY)
                 {
                     float x1 = x;
                     float x2 = x + 1.0f;

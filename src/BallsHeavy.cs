@@ -30,7 +30,7 @@ public class BallsHeavy : Balls
                         {
                             if (x > 2 && x < Map.MaxX - 2 && y > 2 && y < Map.MaxY - 2)
                             {//съедаем кольцо для такого же шарика
-                                Map.Grid[x, y] = 0;
+                                Map.Grid[x, y] = BaseMap.CM_EMPTY;
                                 Vector3 Dir = (transform.position + new Vector3(0f, 2f, 0f)) - ModelPos;
 
                                 // Changes the material on the prefab object itself, so all later

@@ -255,7 +255,7 @@ public class BaseMap : MonoBehaviour {
                     }
                     vec = GetPositionCorr(x, y);
                     var ball = Instantiate(Enemy, vec, Quaternion.identity);
-                    ball.CollisionID = 2;
+                    ball.CollisionID = CM_FILLED;
                     ball.InitOldPos(ball.transform.position);//Save pos
                     ball.InitMaterial(LevIndex);
 
@@ -282,7 +282,7 @@ public class BaseMap : MonoBehaviour {
                     vec = GetPositionCorr(x, y);
                     var BallH = Instantiate(EnemyH, vec, Quaternion.identity);
                     BallH.brickMat = GetWpMaterial();
-                    BallH.CollisionID = 2;
+                    BallH.CollisionID = CM_FILLED;
                     BallH.InitOldPos(BallH.transform.position);//Save pos
                     BallH.InitMaterial(LevIndex);
                     Enemys.Add(BallH);
@@ -303,7 +303,7 @@ public class BaseMap : MonoBehaviour {
                     vec = GetPositionCorr(x, y);
                     var fb = Instantiate(EnemyHarvester, vec, Quaternion.identity);
                     fb.brickMat = GetWpMaterial();
-                    fb.CollisionID = 2;
+                    fb.CollisionID = CM_FILLED;
                     fb.InitOldPos(fb.transform.position);//Save pos
 
 
@@ -443,9 +443,9 @@ public class BaseMap : MonoBehaviour {
                 if (EnemyB != null)
                 {
                     var ball = Instantiate(EnemyB, vec, Quaternion.identity);
-                    ball.CollisionID = 2;
+                    ball.CollisionID = CM_FILLED;
                     ball.InitOldPos(ball.transform.position);//Save pos
-                    ball.CollisionID = 0;
+                    ball.CollisionID = CM_EMPTY;
                     ball.affectFilling = false;
                     Enemys.Add(ball);
                     NumBombs++;
@@ -491,7 +491,7 @@ public class BaseMap : MonoBehaviour {
                                 MakeMapCopy();
                                 // Neighbours are read without bounds checks, so path cells must
                                 // never lie on the outer grid edge.
-                                if (CopyGrid[p.p.x + DirVect[d].x, p.p.y + DirVect[d].y] == 0)
+                                if (CopyGrid[p.p.x + DirVect[d].x, p.p.y + DirVect[d].y] == CM_EMPTY)
                                 {
                                     IsFillPossible = true;
                                     RecursFill(p.p.x + DirVect[d].x, p.p.y + DirVect[d].y);

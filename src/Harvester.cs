@@ -143,10 +143,10 @@ public override Vector3 CollisionWithMap(BaseMap Map)
 		if (dx==0)
 		{
             // Moving along z clears a three-cell row across the path ahead and sets those cells to
-            // 0.
-            if (Map.Grid[currentXY.x - 1, currentXY.y + dy] != 0) { fl = true; Map.Grid[currentXY.x - 1, currentXY.y + dy] = 0;}
-            if (Map.Grid[currentXY.x, currentXY.y + dy] != 0) { fl = true; Map.Grid[currentXY.x, currentXY.y + dy] = 0;}
-            if (Map.Grid[currentXY.x + 1, currentXY.y + dy] != 0) { fl = true;  Map.Grid[currentXY.x + 1, currentXY.y + dy] = 0;}
+            // CM_EMPTY.
+            if (Map.Grid[currentXY.x - 1, currentXY.y + dy] != BaseMap.CM_EMPTY) { fl = true; Map.Grid[currentXY.x - 1, currentXY.y + dy] = BaseMap.CM_EMPTY;}
+            if (Map.Grid[currentXY.x, currentXY.y + dy] != BaseMap.CM_EMPTY) { fl = true; Map.Grid[currentXY.x, currentXY.y + dy] = BaseMap.CM_EMPTY;}
+            if (Map.Grid[currentXY.x + 1, currentXY.y + dy] != BaseMap.CM_EMPTY) { fl = true;  Map.Grid[currentXY.x + 1, currentXY.y + dy] = BaseMap.CM_EMPTY;}
     		if (fl)
 			{
 			// The shared prefab's material is modified, which affects later instances.
@@ -167,9 +167,9 @@ public override Vector3 CollisionWithMap(BaseMap Map)
 		if (dy==0)
 		{
             // Moving along x clears the three-cell column ahead.
-            if (Map.Grid[currentXY.x+dx, currentXY.y-1] != 0) { fl = true; Map.Grid[currentXY.x + dx, currentXY.y-1] = 0; }
-            if (Map.Grid[currentXY.x+dx,  currentXY.y] != 0) { fl = true; Map.Grid[currentXY.x+dx,  currentXY.y] = 0; }
-            if (Map.Grid[currentXY.x+dx,  currentXY.y+1]!= 0) { fl = true; Map.Grid[currentXY.x+dx,  currentXY.y+1] = 0; }
+            if (Map.Grid[currentXY.x+dx, currentXY.y-1] != BaseMap.CM_EMPTY) { fl = true; Map.Grid[currentXY.x + dx, currentXY.y-1] = BaseMap.CM_EMPTY; }
+            if (Map.Grid[currentXY.x+dx,  currentXY.y] != BaseMap.CM_EMPTY) { fl = true; Map.Grid[currentXY.x+dx,  currentXY.y] = BaseMap.CM_EMPTY; }
+            if (Map.Grid[currentXY.x+dx,  currentXY.y+1] != BaseMap.CM_EMPTY) { fl = true; Map.Grid[currentXY.x+dx,  currentXY.y+1] = BaseMap.CM_EMPTY; }
     		if (fl)
 			{
 			MIExpl.gameObject.GetComponent<Renderer>().material = brickMat;
