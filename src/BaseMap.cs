@@ -31,7 +31,7 @@ public class BaseMap : MonoBehaviour {
     public static bool StopLogic;
     float deltaTime = 0.0f;
     float Fps;
-    int OlareadyRated;
+    int AlreadyRated;
 
     public static DIFFICULT Settings = new DIFFICULT();
 
@@ -104,17 +104,17 @@ public class BaseMap : MonoBehaviour {
     bool IsFillPossible = true;
 
     bool HelpShown;
-    float hst;
+    float HelpTime;
     public void CloseHelp()
     {
         helpPanel.Toggle();
     }
     void Start()
     {
-        hst = 0;
+        HelpTime = 0;
         HelpShown = false;
 
-        OlareadyRated = PlayerPrefs.GetInt("Rated", 0);
+        AlreadyRated = PlayerPrefs.GetInt("Rated", 0);
         levelComplPanel.SetStarsAsDisabled();
         var player = GameObject.FindGameObjectWithTag("Player");
         Xonix =  player.GetComponent<Player>();
@@ -144,7 +144,7 @@ public class BaseMap : MonoBehaviour {
         PlayerPrefs.SetInt("Rated", 1);
     }
 
-    void SetDifficculty()
+    void SetDifficulty()
     {
         // A missing key counts as easy mode.
         int EasyMode = PlayerPrefs.GetInt("EasyMode", 1);//1-Easy,0-Hard
@@ -200,7 +200,7 @@ public class BaseMap : MonoBehaviour {
     }
     void LoadMap(int LevIndex)
     {
-        SetDifficculty();
+        SetDifficulty();
         LevText.text = "LEVEL: " + LevIndex.ToString();
         Persent = 0;
         JustFilledNumber = 0;
@@ -363,10 +363,10 @@ public class BaseMap : MonoBehaviour {
 
     public void Update()
     {
-        hst += Time.deltaTime;
+        HelpTime += Time.deltaTime;
         if (!HelpShown)
         {
-            if (hst > 1)
+            if (HelpTime > 1)
             {
                 //Show Help
                 HelpShown = true; 
@@ -511,7 +511,7 @@ public class BaseMap : MonoBehaviour {
                             }
                         }
                         Xonix.ClearPlayerPath();
-                        FillSucessesful();
+                        FillSuccessful();
                         if (!isLevelCompl && CheckLevelCompl())
                         {
                         }
@@ -628,7 +628,7 @@ public class BaseMap : MonoBehaviour {
         JustFilledNumber = 0;
         return res;
     }
-    void FillSucessesful()
+    void FillSuccessful()
     {
         CalcJustFiled();
         Player.Score += (int)(JustFilledNumber * Settings.ScoreScale);

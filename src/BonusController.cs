@@ -7,15 +7,15 @@ public class BonusController : MonoBehaviour
     float TimeToBonus;
     public AudioClip addBonusClip;
     public static bool IsGameCompleted = false;
-    void RamdomizeTime()
+    void RandomizeTime()
     {
         // The int overload gives 3 to 6 whole seconds, because the upper bound is excluded.
         TimeToBonus = Random.Range(3, 7);
     }
     public static void RemoveAll()
     {
-        GameObject[] boneses = GameObject.FindGameObjectsWithTag("BonusTag");
-        foreach(var v in boneses)
+        GameObject[] bonuses = GameObject.FindGameObjectsWithTag("BonusTag");
+        foreach(var v in bonuses)
         {
             Destroy(v);
         }
@@ -24,7 +24,7 @@ public class BonusController : MonoBehaviour
     {
         GenTime = false;
         IsGameCompleted = false;
-        RamdomizeTime();
+        RandomizeTime();
     }
 
     void Update()
@@ -49,7 +49,7 @@ public class BonusController : MonoBehaviour
             Instantiate(Cache[1], vec, Quaternion.identity);
         }else if (TimeToBonus < 0)
         {
-            RamdomizeTime();
+            RandomizeTime();
             var vec = new Vector3(Random.Range(3, 60), 6, Random.Range(3, 44));
             // Each cache entry owns a half-open range [From, To) of 0..109. Overlapping ranges
             // spawn several bonuses at once, and uncovered values spawn none.

@@ -41,15 +41,15 @@ public class Harvester : Balls
 	InfinitMass = true;
 	affectFilling = true;
 
-	// Index is set to -x first, and the while loop in ChangeDirectiron then always picks a
+	// Index is set to -x first, and the while loop in ChangeDirection then always picks a
 	// different direction.
 	Index = 1;
 	dx = Dir[Index].x;
 	dy = Dir[Index].y;
-	ChangeDirectiron();
+	ChangeDirection();
 }
 
-	private void ChangeDirectiron()
+	private void ChangeDirection()
 	{
 	 lTime=0;
 	StepFinished=false;
@@ -125,7 +125,7 @@ public class Harvester : Balls
 			// afterwards.
 			StepsLeft --;
 				if (StepsLeft <=0 )
-				{ChangeDirectiron();}
+				{ChangeDirection();}
 		}
 
 	}

@@ -100,8 +100,8 @@ public class LevelManager : MonoBehaviour
 
     public static void UnlockLevel(int Num)
     {
-        GameObject[] Mas = GameObject.FindGameObjectsWithTag("LevBtnTag");
-        foreach (GameObject obj in Mas)
+        GameObject[] Buttons = GameObject.FindGameObjectsWithTag("LevBtnTag");
+        foreach (GameObject obj in Buttons)
         {
             LevelButton l = obj.GetComponent<LevelButton>();
             if (l.LevelNum == Num)

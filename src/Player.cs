@@ -90,7 +90,7 @@ public class Player : MonoBehaviour
 
     Vector3 URBound;
     Vector3 DLBound;
-    bool    isCtrlKeyPressesd;
+    bool    isCtrlKeyPressed;
 
     public float playerSpeed;
     float    vt;
@@ -101,7 +101,7 @@ public class Player : MonoBehaviour
     public Transform            mdlRotor;
     public Transform            mdlBody;
 
-    private float               lerp_MR_time;
+    private float               hoverHeight;
 
     public GameObject           wayExplParticle;
     public GameObject           playerExplParticle;
@@ -311,7 +311,7 @@ public class Player : MonoBehaviour
 
             Vector3 wp    = Map.GetPositionCorr(x, y);
             // The trail cube takes the current hover height, which AddWayPoint raises toward 3.
-            wp            = new Vector3(wp.x, lerp_MR_time, wp.z);
+            wp            = new Vector3(wp.x, hoverHeight, wp.z);
 
 
             // Sets the material on the prefab itself, so every later instance and explosion uses
@@ -503,7 +503,7 @@ public class Player : MonoBehaviour
 
         AudioSrc.Stop();
 
-        isCtrlKeyPressesd   = false;
+        isCtrlKeyPressed    = false;
 
 
         deathDelay          = 0;
@@ -578,7 +578,7 @@ public class Player : MonoBehaviour
 
 
         // The craft keeps moving after closing an area only while the direction key is still held.
-        if (isCtrlKeyPressesd == false)
+        if (isCtrlKeyPressed == false)
         {
             StopMovement();
         }
@@ -618,7 +618,7 @@ public class Player : MonoBehaviour
 
         // Eases the hover height toward 3 by 5% each frame in which the craft moves. In idle it
         // eases back toward 0 by 10% per frame.
-        lerp_MR_time = Mathf.Lerp(lerp_MR_time, 3.0f, 0.05f);
+        hoverHeight = Mathf.Lerp(hoverHeight, 3.0f, 0.05f);
 
         // Starts the rotor loop once per movement run; StopMovement clears isMoved.
         if(isMoved == false)
@@ -652,7 +652,7 @@ public class Player : MonoBehaviour
         }
         return false;
     }
-    public bool HitUpDownw()
+    public bool HitUpDown()
     {
         if (x == prev_x)
         {
@@ -667,7 +667,7 @@ public class Player : MonoBehaviour
 
     void SetupOnBeginMovement()
     {
-        isCtrlKeyPressesd   = true;
+        isCtrlKeyPressed    = true;
     }
 
     /// <summary>
@@ -801,7 +801,7 @@ public class Player : MonoBehaviour
 
         // The rotor spins faster as the craft climbs and with the player speed bonus: 5 plus 20
         // times the height times the speed.
-        mdlRotor.transform.RotateAround(new Vector3(0, 1, 0), Time.deltaTime * (5.0f + 20.0f * lerp_MR_time*PlayerSpeed.Value));
+        mdlRotor.transform.RotateAround(new Vector3(0, 1, 0), Time.deltaTime * (5.0f + 20.0f * hoverHeight*PlayerSpeed.Value));
         mdlBody.transform.RotateAround(new Vector3(0, -1, 0), Time.deltaTime);
 
         if(State == STATE.cmLevelCompleted)
@@ -857,8 +857,8 @@ public class Player : MonoBehaviour
 
         if (State == STATE.cmIdle)
         {
-            lerp_MR_time = Mathf.Lerp(lerp_MR_time, 0.0f, 0.1f);
-            transform.position = new Vector3(transform.position.x, InitialYp + lerp_MR_time, transform.position.z);
+            hoverHeight = Mathf.Lerp(hoverHeight, 0.0f, 0.1f);
+            transform.position = new Vector3(transform.position.x, InitialYp + hoverHeight, transform.position.z);
         }
 
         if (State == STATE.cmDestruction)    //-----------------------
@@ -939,22 +939,22 @@ public class Player : MonoBehaviour
             x                      = p.x;
             y                      = p.y;
 
-            Vector3 wp             = Map.GetPositionCorr(x, y) + new Vector3(0, lerp_MR_time * 10.0f, 0);
+            Vector3 wp             = Map.GetPositionCorr(x, y) + new Vector3(0, hoverHeight * 10.0f, 0);
 
             float lv               = 0.025f;
-            Vector3 zz             = transform.position;
+            Vector3 oldPos         = transform.position;
 
             if (State == STATE.cmMoveLeft)
             {
                 // Each move moves freely along its own axis and eases the other axis toward the
                 // cell centre at 2.5% per frame, so the craft stays on grid lines.
                 transform.position += vel * Time.deltaTime * PlayerSpeed.Value;
-                WayGapesCheck(zz);
+                WayGapesCheck(oldPos);
 
                 Vector3 newP = new Vector3
                 {
                     x = transform.position.x,
-                    y = InitialYp + lerp_MR_time,
+                    y = InitialYp + hoverHeight,
                     z = Mathf.Lerp(transform.position.z, wp.z, lv)
                 };
 
@@ -972,12 +972,12 @@ public class Player : MonoBehaviour
             if (State == STATE.cmMoveRight)
             {
                 transform.position += vel * Time.deltaTime * PlayerSpeed.Value;
-                WayGapesCheck(zz);
+                WayGapesCheck(oldPos);
 
                 Vector3 newP = new Vector3
                 {
                     x = transform.position.x,
-                    y = InitialYp + lerp_MR_time,
+                    y = InitialYp + hoverHeight,
                     z = Mathf.Lerp(transform.position.z, wp.z, lv)
                 };
 
@@ -993,12 +993,12 @@ public class Player : MonoBehaviour
             if (State == STATE.cmMoveUp)
             {
                 transform.position += vel * Time.deltaTime * PlayerSpeed.Value;
-                WayGapesCheck(zz);
+                WayGapesCheck(oldPos);
 
                 Vector3 newP = new Vector3
                 {
                     x = Mathf.Lerp(transform.position.x, wp.x, lv),
-                    y = InitialYp + lerp_MR_time,
+                    y = InitialYp + hoverHeight,
                     z = transform.position.z
                 };
 
@@ -1014,12 +1014,12 @@ public class Player : MonoBehaviour
             if (State == STATE.cmMoveDown)
             {
                 transform.position += vel * Time.deltaTime * PlayerSpeed.Value;
-                WayGapesCheck(zz);
+                WayGapesCheck(oldPos);
 
                 Vector3 newP = new Vector3
                 {
                     x = Mathf.Lerp(transform.position.x, wp.x, lv),
-                    y = InitialYp + lerp_MR_time,
+                    y = InitialYp + hoverHeight,
                     z = transform.position.z
                 };
 
@@ -1108,7 +1108,7 @@ public class Player : MonoBehaviour
             {
                 if (Input.GetKeyUp("left"))
                 {
-                    isCtrlKeyPressesd = false;
+                    isCtrlKeyPressed = false;
                     CheckStop();
                 }
             }
@@ -1117,7 +1117,7 @@ public class Player : MonoBehaviour
             {
                 if (Input.GetKeyUp("right"))
                 {
-                    isCtrlKeyPressesd = false;
+                    isCtrlKeyPressed = false;
                     CheckStop();
                 }
             }
@@ -1126,7 +1126,7 @@ public class Player : MonoBehaviour
             {
                 if (Input.GetKeyUp("up"))
                 {
-                    isCtrlKeyPressesd = false;
+                    isCtrlKeyPressed = false;
                     CheckStop();
                 }
             }
@@ -1135,7 +1135,7 @@ public class Player : MonoBehaviour
             {
                 if (Input.GetKeyUp("down"))
                 {
-                    isCtrlKeyPressesd = false;
+                    isCtrlKeyPressed = false;
                     CheckStop();
                 }
             }
