@@ -273,8 +273,6 @@ public class Player : MonoBehaviour
 
     void OnGUI()
     {
-        GUIStyle fontStyle = new GUIStyle();
-        fontStyle.fontSize = 30;
     }
 
 

@@ -89,9 +89,4 @@ namespace UnityEngine
         public Collision(Collider other) { collider = other; }
         public GameObject gameObject => collider.gameObject;
     }
-
-    public class GUIStyle
-    {
-        public int fontSize;
-    }
 }
