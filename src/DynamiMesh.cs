@@ -25,7 +25,6 @@ public class DynamiMesh : StaticMesh
     public virtual void GenerateMesh(int[,] Date, int xM, int yM,int Key)
     {
 
-        Vector2 ReplaceUnit = gameObject.GetComponent<Renderer>().material.GetTextureScale("_MainTex");
 		base.GenerateMesh(Date,xM,yM,Key);
 
 		// Each regeneration restarts the rise from the origin at the configured velocity.

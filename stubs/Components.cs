@@ -7,7 +7,6 @@ namespace UnityEngine
 {
     public class Material : Object
     {
-        public Vector2 GetTextureScale(string property) => Vector2.one;
     }
 
     public class Mesh : Object
