@@ -22,10 +22,10 @@ public class DynamiMesh : StaticMesh
 
     }
 
-    public virtual void GenerateMesh(int[,] Date, int xM, int yM,int Key)
+    public virtual void GenerateMesh(int[,] Data, int xM, int yM,int Key)
     {
 
-		base.GenerateMesh(Date,xM,yM,Key);
+		base.GenerateMesh(Data,xM,yM,Key);
 
 		// Each regeneration restarts the rise from the origin at the configured velocity.
 		tmpVel = vel;

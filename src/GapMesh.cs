@@ -19,11 +19,11 @@ public class GapMesh : MonoBehaviour
     /// Builds vertical wall quads, 2 units high, along the boundaries between KeyEmpty and other
     /// cells; KeyClose is unused.
     /// </summary>
-    public virtual void GenerateMesh(int[,] Date, int xM, int yM, int KeyEmpty, int KeyClose)
+    public virtual void GenerateMesh(int[,] Data, int xM, int yM, int KeyEmpty, int KeyClose)
     {
-		// The mesh is cleared even when Date is null, so null input leaves an empty mesh.
+		// The mesh is cleared even when Data is null, so null input leaves an empty mesh.
 		Clear();
-        if (Date == null) { return; }
+        if (Data == null) { return; }
 
         List<Vector3> vertexVectorList = new List<Vector3>();
         List<Vector3> normalsList = new List<Vector3>();
@@ -39,7 +39,7 @@ public class GapMesh : MonoBehaviour
         // Rows start at 1 and stop before yM-1 so y+1 stays in range.
         for (int y = 1; y < yM - 1; y++)
         {
-            // x runs to xM-1 while reading x+1, so Date needs at least xM+1 columns.
+            // x runs to xM-1 while reading x+1, so Data needs at least xM+1 columns.
             for (int x = 1; x < xM; x++)
             {
 
@@ -47,7 +47,7 @@ public class GapMesh : MonoBehaviour
 
                 // An empty cell with a filled cell above begins a wall facing +z along row edge
                 // y+1.
-                if ((Date[x, y] == KeyEmpty) && (Date[x, y + 1] != KeyEmpty) && !fl)
+                if ((Data[x, y] == KeyEmpty) && (Data[x, y + 1] != KeyEmpty) && !fl)
                 {
                     vertexVectorList.Add(new Vector3(x, 0, y + 1)); vertexVectorList.Add(new Vector3(x, 2, y + 1));
                     normalsList.Add(new Vector3(0, 0, 1)); normalsList.Add(new Vector3(0, 0, 1));
@@ -61,7 +61,7 @@ public class GapMesh : MonoBehaviour
                     // The run ends when the next cell is no longer empty or the cell above it is
                     // empty; one quad then covers the whole run, e.g. x from 3 to 7 gives a single
                     // 4-unit quad.
-                    if ((Date[x + 1, y] != KeyEmpty) || (Date[x + 1, y + 1] == KeyEmpty))
+                    if ((Data[x + 1, y] != KeyEmpty) || (Data[x + 1, y + 1] == KeyEmpty))
                     {
                         vertexVectorList.Add(new Vector3(x+1, 0, y + 1)); vertexVectorList.Add(new Vector3(x+1, 2, y + 1));
                         normalsList.Add(new Vector3(0, 0, 1)); normalsList.Add(new Vector3(0, 0, 1));
@@ -92,12 +92,12 @@ public class GapMesh : MonoBehaviour
         {
 
 
-            // y reaches yM-1 while reading y+1, so Date needs yM+1 rows; reaching y == yM-1 also
+            // y reaches yM-1 while reading y+1, so Data needs yM+1 rows; reaching y == yM-1 also
             // closes the quad.
             for (int y = 0; y < yM; y++)
             {
                 // Empty cell with a filled cell to its right gives a wall facing -x on edge x+1.
-                if ((Date[x, y] == KeyEmpty) && (Date[x + 1, y] != KeyEmpty) && !fl)
+                if ((Data[x, y] == KeyEmpty) && (Data[x + 1, y] != KeyEmpty) && !fl)
                 {
                     vertexVectorList.Add(new Vector3(x + 1, 0, y)); vertexVectorList.Add(new Vector3(x + 1, 2, y));
                     normalsList.Add(new Vector3(-1, 0, 0)); normalsList.Add(new Vector3(-1, 0, 0));
@@ -108,7 +108,7 @@ public class GapMesh : MonoBehaviour
 
                 if (fl)
                 {
-                    if ((Date[x, y + 1] != KeyEmpty) || (Date[x + 1, y + 1] == KeyEmpty) || (y == (yM - 1)))
+                    if ((Data[x, y + 1] != KeyEmpty) || (Data[x + 1, y + 1] == KeyEmpty) || (y == (yM - 1)))
                     {
                         vertexVectorList.Add(new Vector3(x + 1, 0, y + 1)); vertexVectorList.Add(new Vector3(x + 1, 2, y + 1));
                         normalsList.Add(new Vector3(-1, 0, 0)); normalsList.Add(new Vector3(-1, 0, 0));
@@ -136,7 +136,7 @@ public class GapMesh : MonoBehaviour
             {
                 // Filled cell with an empty cell to its right gives a wall facing +x on the same
                 // edge.
-                if ((Date[x, y] != KeyEmpty) && (Date[x + 1, y] == KeyEmpty) && !fl)
+                if ((Data[x, y] != KeyEmpty) && (Data[x + 1, y] == KeyEmpty) && !fl)
                 {
                     vertexVectorList.Add(new Vector3(x + 1, 0, y)); vertexVectorList.Add(new Vector3(x + 1, 2, y));
                     normalsList.Add(new Vector3(1, 0, 0)); normalsList.Add(new Vector3(1, 0, 0));
@@ -147,7 +147,7 @@ public class GapMesh : MonoBehaviour
 
                 if (fl)
                 {
-                    if ((Date[x, y + 1] == KeyEmpty) || (Date[x + 1, y + 1] != KeyEmpty) || (y == yM - 1))
+                    if ((Data[x, y + 1] == KeyEmpty) || (Data[x + 1, y + 1] != KeyEmpty) || (y == yM - 1))
                     {
                         vertexVectorList.Add(new Vector3(x + 1, 0, y + 1)); vertexVectorList.Add(new Vector3(x + 1, 2, y + 1));
                         normalsList.Add(new Vector3(1, 0, 0)); normalsList.Add(new Vector3(1, 0, 0));

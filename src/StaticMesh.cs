@@ -7,10 +7,10 @@ using UnityEngine;
 /// </summary>
 public class StaticMesh : GapMesh
 {
-    public virtual void GenerateMesh(int[,] Date, int xM, int yM, int Key)
+    public virtual void GenerateMesh(int[,] Data, int xM, int yM, int Key)
     {
         Clear();
-        if (Date == null) { return; }
+        if (Data == null) { return; }
 
         List<Vector3> vertexVectorList = new List<Vector3>();
         List<Vector3> normalsList = new List<Vector3>();
@@ -23,7 +23,7 @@ public class StaticMesh : GapMesh
         {
             for (int y = 0; y < yM; y++)
             {
-                if (Date[x, y] == Key)
+                if (Data[x, y] == Key)
                 {
                     vertexVectorList.Add(new Vector3(x, 0, y)); vertexVectorList.Add(new Vector3(x, 0, y + 1));
                     vertexVectorList.Add(new Vector3(x + 1, 0, y)); vertexVectorList.Add(new Vector3(x + 1, 0, y + 1));
